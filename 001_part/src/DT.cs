@@ -237,7 +237,9 @@ public class DT
 		}
 	}
 
-	private static string GetStringFormat ( bool debugVar, string s, object[] msgs )
+	// Returns object, so that the formatted overloads hand the text on to the object overloads
+	// rather than to themselves.
+	private static object GetStringFormat ( bool debugVar, string s, object[] msgs )
 	{
 		if ( debugVar == false ) return string.Empty;
 
