@@ -18,8 +18,10 @@ public class DTTests : SceneTest
 	[Fact]
 	public void Log2OverloadsLogNothing()
 	{
-		DT.Log2("quiet");
-		DT.Log2Warning(Make("Context"), "quiet {0}", 1);
+		GameObject context = Make("Context");
+		DT.Log2(context, 7);
+		DT.Log2Warning(7);
+		DT.Log2Warning(context, "quiet {0}", 1);
 		DT.Log2Error("quiet {0}", 1);
 		Assert.Empty(logs);
 		Assert.Equal(string.Empty, console.ToString());
