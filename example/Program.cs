@@ -42,8 +42,9 @@ class Program
 
 		GameObject mainCamera = Make("Main Camera");
 		Camera camera = mainCamera.AddComponent<Camera>();
-		Make("Clone Camera", mainCamera.transform).AddComponent<Camera>();
-		mainCamera.transform.Find("Clone Camera").gameObject.AddComponent<CameraClone>();
+		GameObject cloneCamera = Make("Clone Camera", mainCamera.transform);
+		cloneCamera.AddComponent<Camera>();
+		cloneCamera.AddComponent<CameraClone>();
 
 		GameObject pickup = Make("Pickup");
 		pickup.AddComponent<MissionTrigger>();
@@ -68,8 +69,7 @@ class Program
 				bb.GetComponent<Collider>().enabled, bb.transform.Find("UILabel").gameObject.active);
 		}
 		Console.WriteLine("Clicked button index: {0}", ButtonBehaviour.GetClickedButtonIndex(buttons, "Btn"));
-		Console.WriteLine("Clone camera field of view: {0}",
-			mainCamera.transform.Find("Clone Camera").GetComponent<Camera>().fieldOfView);
+		Console.WriteLine("Clone camera field of view: {0}", cloneCamera.GetComponent<Camera>().fieldOfView);
 		Console.WriteLine("Pickup still in the scene: {0}", GameObject.Find("Pickup") != null);
 
 		Console.WriteLine("Race won with 3 stars, best now {0}", UserData.AddStars(3));
