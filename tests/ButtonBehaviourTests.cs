@@ -84,6 +84,13 @@ public class ButtonBehaviourTests : SceneTest
 		Assert.True(bb.transform.Find("UILabel").gameObject.active);
 		Assert.True(bb.transform.Find("UISlicedSprite").gameObject.active);
 		Assert.True(ColliderOn(bb));
+		Show(bb, State.OFF);
+		bb.gameObject.active = false;
+		bb.state = State.NORMAL;
+		bb.gameObject.active = true;
+		Host.RunFrame(0.1f);
+		Assert.True(bb.transform.Find("UILabel").gameObject.active);
+		Assert.True(ColliderOn(bb));
 	}
 
 	[Fact]

@@ -103,8 +103,9 @@ public class ButtonBehaviour : MonoBehaviour
 			return;
 		}
 
-		// Reactivates the children on a forced refresh, or when leaving OFF.
-		if ((forced && state != ButtonState.OFF) || (!forced && (lastState == ButtonState.OFF)))
+		// Reactivates the children on a forced refresh, when leaving OFF, or on the first refresh
+		// after OnEnable, which no longer knows whether they were turned off.
+		if ((forced && state != ButtonState.OFF) || (!forced && (lastState == ButtonState.OFF || lastState == ButtonState.UNDEFINED)))
 		{
 			SetSelfAndChildrenActivty(true);
 		}

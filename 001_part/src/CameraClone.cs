@@ -55,6 +55,11 @@ public class CameraClone : MonoBehaviour
 			thisCamera.orthographic = masterCamera.orthographic;
 		}
 
+		if (thisCamera.orthographicSize != masterCamera.orthographicSize)
+		{
+			thisCamera.orthographicSize = masterCamera.orthographicSize;
+		}
+
 		if (thisCamera.fieldOfView != masterCamera.fieldOfView)
 		{
 			thisCamera.fieldOfView = masterCamera.fieldOfView;
