@@ -98,7 +98,7 @@ public class ButtonBehaviour : MonoBehaviour
 		{
 			// Only the children and collider are turned off, not this object, so Update keeps
 			// running and can bring the button back.
-			SetSelfAndChildrenActivty(false);
+			SetChildrenAndColliderActivity(false);
 			lastState = state;
 			return;
 		}
@@ -107,7 +107,7 @@ public class ButtonBehaviour : MonoBehaviour
 		// after OnEnable, which no longer knows whether they were turned off.
 		if ((forced && state != ButtonState.OFF) || (!forced && (lastState == ButtonState.OFF || lastState == ButtonState.UNDEFINED)))
 		{
-			SetSelfAndChildrenActivty(true);
+			SetChildrenAndColliderActivity(true);
 		}
 
 		switch (state)
@@ -285,10 +285,9 @@ public class ButtonBehaviour : MonoBehaviour
 		DT.LogWarning(string.Format("Button '{0}' marked as WRONG!", transform.name));
 	}
 
-	private void SetSelfAndChildrenActivty(bool flag)
+	private void SetChildrenAndColliderActivity(bool flag)
 	{
-		Transform[] subus = GetComponentsInChildren<Transform>(true);
-		foreach(Transform child in subus)
+		foreach(Transform child in GetComponentsInChildren<Transform>(true))
 		{
 			// Skips the root so this object stays active.
 			if (child != transform )
