@@ -22,9 +22,9 @@ public class UserData : MonoBehaviour
 
 	#endregion
 
-	const int CITIES_COUNT = 4;
-	const int MAX_NUMBER_OF_RACES = 10;
-	const int MAX_NUMBER_OF_EARNED_STARS_PER_RACE = 3;
+	const int CITIES_COUNT = CC.MAX_NUMBER_OF_CITIES;
+	const int MAX_NUMBER_OF_RACES = CC.MAX_NUMBER_OF_RACES;
+	const int MAX_NUMBER_OF_EARNED_STARS_PER_RACE = CC.MAX_NUMBER_OF_EARNED_STARS_PER_RACE;
 
 	#region Regdata
 
@@ -43,7 +43,7 @@ public class UserData : MonoBehaviour
 		LoadPrefs();
 		// Every second the in-memory money and stars are replaced by the stored values. A change
 		// must be written with SavePlayerMoneyAndStars before then, or it is lost.
-		StartCoroutine(UpdateMnS());
+		StartCoroutine(UpdateMoneyAndStars());
 	}
 
 	void OnDisable()
@@ -51,7 +51,7 @@ public class UserData : MonoBehaviour
 		SavePrefs();
 	}
 
-	IEnumerator UpdateMnS()
+	IEnumerator UpdateMoneyAndStars()
 	{
 		while(true)
 		{
@@ -72,13 +72,13 @@ public class UserData : MonoBehaviour
 		selectedCityIndex = PlayerPrefs.GetInt(regkey_SelectedCityNumber, 0);
 		selectedRaceIndex = PlayerPrefs.GetInt(regkey_SelectedRaceNumber, 0);
 		selectedCarNumber = PlayerPrefs.GetInt(regkey_SelectedCarNumber, 0);
-		playerMoney = PlayerPrefs.GetInt(regkey_PlayerMoney, 50000);
+		playerMoney = PlayerPrefs.GetInt(regkey_PlayerMoney, CC.PLAYER_START_MONEY);
 		playerStars = PlayerPrefs.GetInt(regkey_PlayerStars, 0);
 
 		maxEarnedStarsInCityRace = new List<int[]>();
 		for (int i = 0; i < CITIES_COUNT; i++)
 		{
-			int[] rMaxEStarsInCity = new int[CC.NUMBER_OF_RACES_IN_THE_CITY[i]];
+			int[] maxEarnedStarsInCity = new int[CC.NUMBER_OF_RACES_IN_THE_CITY[i]];
 			if (CC.NUMBER_OF_RACES_IN_THE_CITY[i] > MAX_NUMBER_OF_RACES)
 			{
 				DT.LogError(string.Format("NUMBER_OF_RACES_IN_CITY[{0}] ({1}) > MAX_NUMBER_OF_RACES ({2})", i, CC.NUMBER_OF_RACES_IN_THE_CITY[i], MAX_NUMBER_OF_RACES));
@@ -88,14 +88,14 @@ public class UserData : MonoBehaviour
 			}
 			for (int j = 0; j < CC.NUMBER_OF_RACES_IN_THE_CITY[i]; j++ )
 			{
-				rMaxEStarsInCity[j] = PlayerPrefs.GetInt(string.Format(regkey_MaxEarnedStars, i + 1 , j + 1), 0);
-				if (rMaxEStarsInCity[j] > MAX_NUMBER_OF_EARNED_STARS_PER_RACE)
+				maxEarnedStarsInCity[j] = PlayerPrefs.GetInt(string.Format(regkey_MaxEarnedStars, i + 1 , j + 1), 0);
+				if (maxEarnedStarsInCity[j] > MAX_NUMBER_OF_EARNED_STARS_PER_RACE)
 				{
-					DT.LogError(preText + string.Format("City {0}  Race {1}  Stars {2} > MAX_NUMBER_OF_EARNED_STARS_PER_RACE ({3})", i + 1, j + 1, rMaxEStarsInCity[j], MAX_NUMBER_OF_EARNED_STARS_PER_RACE));
-					rMaxEStarsInCity[j] = MAX_NUMBER_OF_EARNED_STARS_PER_RACE;
+					DT.LogError(preText + string.Format("City {0}  Race {1}  Stars {2} > MAX_NUMBER_OF_EARNED_STARS_PER_RACE ({3})", i + 1, j + 1, maxEarnedStarsInCity[j], MAX_NUMBER_OF_EARNED_STARS_PER_RACE));
+					maxEarnedStarsInCity[j] = MAX_NUMBER_OF_EARNED_STARS_PER_RACE;
 				}
 			}
-			maxEarnedStarsInCityRace.Add(rMaxEStarsInCity);
+			maxEarnedStarsInCityRace.Add(maxEarnedStarsInCity);
 		}
 
 
@@ -135,7 +135,7 @@ public class UserData : MonoBehaviour
 			DT.LogWarning(logMessage);
 		}
 
-		int defaultOwnedCarIndex = 0;
+		int defaultOwnedCarIndex = CC.DEFAULT_CARS_INDEX;
 		if (defaultOwnedCarIndex >= CC.CARS_TOTAL_COUNT || defaultOwnedCarIndex < 0)
 		{
 			DT.LogError(preText + string.Format("CC.DEFAULT_CARS_INDEX '{0}' is out of range ({1}...{2})! Reset to 0.", defaultOwnedCarIndex, 0, CC.CARS_TOTAL_COUNT - 1));
@@ -143,21 +143,21 @@ public class UserData : MonoBehaviour
 		}
 
 		// Formatting default string
-		string DF_bools = string.Empty;
+		string defaultOwnedCarsStr = string.Empty;
 		for (int i = 0; i < CC.CARS_TOTAL_COUNT; i++)
 		{
-			DF_bools += (i == defaultOwnedCarIndex) ? "1" : "0";
+			defaultOwnedCarsStr += (i == defaultOwnedCarIndex) ? "1" : "0";
 		}
 
 		ownedCars = new bool[CC.CARS_TOTAL_COUNT];
 		// One character per car, with '1' meaning owned. With 4 cars the default is "1000", so
 		// only car 0 is owned.
-		string ownedCarsStr = PlayerPrefs.GetString(regkey_OwnedCars, DF_bools);
+		string ownedCarsStr = PlayerPrefs.GetString(regkey_OwnedCars, defaultOwnedCarsStr);
 		// A shorter stored string is replaced by the default. A longer one is read only up to
 		// CARS_TOTAL_COUNT.
 		if (ownedCarsStr.Length < CC.CARS_TOTAL_COUNT)
 		{
-			ownedCarsStr = DF_bools;
+			ownedCarsStr = defaultOwnedCarsStr;
 		}
 
 		for (int i = 0; i < CC.CARS_TOTAL_COUNT; i++)
@@ -410,7 +410,7 @@ public class UserData : MonoBehaviour
 		// Resetting stars for all races:
 		for (int i = 0; i < CITIES_COUNT; i++)
 		{
-			for (int j = 0, cID = maxEarnedStarsInCityRace[i].Length; j < cID; j++)
+			for (int j = 0; j < maxEarnedStarsInCityRace[i].Length; j++)
 			{
 				maxEarnedStarsInCityRace[i][j] = 0;
 			}
