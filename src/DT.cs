@@ -619,7 +619,7 @@ public class DT
 		return false;
 	}
 	
-	private static void ObjectIsNull_work ( bool debugVar, object checker, string testingObjectTypeName, string testingObjectName, MonoBehaviour exactingComponent = null )
+	private static void ObjectIsNull_work ( bool debugVar, object checker, string testingObjectTypeName, string testingObjectName, MonoBehaviour componentToDisable = null )
 	{
 		GameObject context = dgo;
 		string checkerObjectName = "(null)";
@@ -649,10 +649,10 @@ public class DT
 		
 		// The component is switched off before the error is written, and it stays off; nothing
 		// here re-enables it.
-		if ( exactingComponent != null )
+		if ( componentToDisable != null )
 		{
-			msg += string.Format ( "\nComponent <{0}> on '{1}' has been automatically switched off due this", exactingComponent.GetType ().Name, exactingComponent.name );
-			exactingComponent.enabled = false;
+			msg += string.Format ( "\nComponent <{0}> on '{1}' has been automatically switched off due this", componentToDisable.GetType ().Name, componentToDisable.name );
+			componentToDisable.enabled = false;
 		}
 
 		if ( context != dgo )
